@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class EnemyAttackBeforeState : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
