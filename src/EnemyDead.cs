@@ -24,7 +24,7 @@ public class EnemyDead : EnemyState
 
         enemy.rb2d.AddForce(new Vector2(randomLateralForce, randomJumpForce), ForceMode2D.Impulse);
 
-        Destroy(enemy.gameObject, enemy.enemyData.lifetimeAfterDeath);
+        Object.Destroy(enemy.gameObject, enemy.enemyData.lifetimeAfterDeath);
     }
 
 

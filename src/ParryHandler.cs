@@ -51,10 +51,10 @@ public class ParryHandler : MonoBehaviour
                 Debug.Log("Normal Block");
                 DamageInfo damageInfo = new DamageInfo
                 (
-                    source: attackHitbox.owner,
+                    attacker: attackHitbox.owner,
                     target: player.gameObject,
                     attackData: attackHitbox.currentAttackData,
-                    damageMultiplier: 0.5f//半伤害：0.5
+                    index: 0.5f//半伤害：0.5
                 );
                 GameDamageManager.Instance.ProcessDamage(damageInfo);
             }

@@ -9,17 +9,17 @@ public class PlayerBasicAttackState : PlayerState
     public override void Enter()
     {
         base.Enter();
-        string targetAnim = player.nowWtColor + animName + (player.combat.comboCounter + 1);
+        string targetAnim = player.nowWtColor + animName + (player.comboCounter + 1);
         // animName来自于基类（PlayerState）
 
 
         //プレイヤーのアニメーター変更
         player.animator.CrossFade(targetAnim, 0);
 
-        player.combat.IncrementCombo();
+        player.IncrementCombo();
 
         player.combat.normalAttackHitbox.gameObject.SetActive(true);
-        player.combat.StartComboWindow(0f);
+        player.StartComboWindow(0f);
     }
 
     public override void Exit()

@@ -57,17 +57,17 @@ public class PlayerRunState : PlayerState
         }
         if(player.ColorSlot.nowColor.theColor == "") 
         {
-            if (player.combat.comboWindowTimer == 0)//没在连击窗口裡就归零连击
+            if (player.comboWindowTimer == 0)//没在连击窗口裡就归零连击
             {
-                if (player.combat.comboCounter >= 3)
+                if (player.comboCounter >= 3)
                 {
-                    player.combat.ResetCombo();
+                    player.ResetCombo();
                 }
                 stateMachine.ChangeState(player.atkState);
             }
             else
             {
-                player.combat.ResetCombo();   
+                player.ResetCombo();   
                 stateMachine.ChangeState(player.atkState);
             }
         }

@@ -18,6 +18,7 @@ public class PlayerStats : MonoBehaviour
     private void Awake()
     {
         currentHealth = maxHealth;
+        player = GetComponent<Player>();
     }
 
     public void TakeDamage(float baseDamage)
