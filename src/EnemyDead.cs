@@ -10,6 +10,8 @@ public class EnemyDead : EnemyState
     {
         base.Enter();
         PlayerProcessManager.Instance.UnlockColor(enemy.color);
+        enemy.enemyCombat.StopCombat();
+        enemy.enemyCombat.StopAllCoroutines();
         enemy.animator.Play(animName);
 
         Debug.Log(enemy.gameObject.name + " 进入死亡状态。");
@@ -23,6 +25,7 @@ public class EnemyDead : EnemyState
         float randomLateralForce = Random.Range(enemy.enemyData.minLateralForce, enemy.enemyData.maxLateralForce) * (Random.value > 0.5f ? 1 : -1);
 
         enemy.rb2d.AddForce(new Vector2(randomLateralForce, randomJumpForce), ForceMode2D.Impulse);
+        enemy.StartCoroutine(enemy.SpinAfterDeath());
 
         Object.Destroy(enemy.gameObject, enemy.enemyData.lifetimeAfterDeath);
     }

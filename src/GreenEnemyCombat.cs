@@ -47,7 +47,7 @@ public class GreenEnemyCombat : BaseEnemyCombat
         {
             if (_shootSkill.attackDatas != null && _shootSkill.attackDatas.Count > 0)
             {
-                Vector2 _tamaShootDirection = enemy.isFacingRight ? Vector2.left : Vector2.right;
+                Vector2 _tamaShootDirection = enemy.isFacingRight ? Vector2.right : Vector2.left;
                 item.GetInfo(this.gameObject, _shootSkill.attackDatas[0], _tamaShootDirection);
             }
         }

@@ -68,7 +68,7 @@ public class Kani_teki : MonoBehaviour
             return;
         }
         transform.position = Vector2.MoveTowards(transform.position, currentTarget.position, PartrolSpeed * Time.deltaTime);
-        if (Mathf.Abs(transform.position.x - currentTarget.position.x) <= 1f)
+        if (Mathf.Abs(transform.position.x - currentTarget.position.x) <= 1f && !IsInvoking("moveSwitch"))
         {
             Invoke("moveSwitch", 1f);
         }

@@ -17,6 +17,7 @@ public class PlayerBasicAttackState : PlayerState
         player.animator.CrossFade(targetAnim, 0);
 
         player.IncrementCombo();
+        player.combat.PerformNormalAttack();
 
         player.combat.normalAttackHitbox.gameObject.SetActive(true);
         player.StartComboWindow(0f);

@@ -151,5 +151,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() { foreach (var c in World.coroutines.Where(c => c.owner == this)) c.done = true; }
         public void Invoke(string methodName, float time) => World.invokes.Add((this, methodName, World.time + time));
+        public bool IsInvoking(string methodName) => World.invokes.Exists(i => i.owner == this && i.method == methodName);
     }
 }
