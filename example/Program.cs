@@ -9,6 +9,7 @@ public static class Program
     {
         Host.RegisterScene(Level.SceneName, Level.Build);
         SceneManager.LoadScene(Level.SceneName);
+        Host.Frame(); // 输入在第一帧之后才到
         string line;
         while ((line = Console.ReadLine()) != null)
         {

@@ -137,6 +137,18 @@ namespace UnityEngine
             pairs.UnionWith(now);
         }
 
+        // 停用物体的碰撞体立即结束接触并发 Exit（Unity 的 callbacksOnDisable），再启用时重新 Enter
+        internal static void EndContacts(GameObject go)
+        {
+            var gone = go.Subtree(true).SelectMany(g => g.components.OfType<Collider2D>()).ToList();
+            foreach (var (a, b) in pairs.Where(p => gone.Contains(p.Item1) || gone.Contains(p.Item2)).ToList())
+            {
+                pairs.Remove((a, b));
+                Send(a, "OnTriggerExit2D", b);
+                Send(b, "OnTriggerExit2D", a);
+            }
+        }
+
         // 消息发给碰撞体所在的物体，以及它的刚体所在的物体
         static void Send(Collider2D to, string message, object arg)
         {

@@ -204,6 +204,7 @@ namespace UnityEngine
 
         internal static void Deactivate(GameObject go)
         {
+            Physics2D.EndContacts(go);
             foreach (var g in go.Subtree(true).ToList())
                 foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
                     if (b.awoken && b.enabled) Call(b, "OnDisable");

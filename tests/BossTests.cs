@@ -1,0 +1,41 @@
+using UnityEngine;
+using Xunit;
+
+public class BossTests
+{
+    [Fact]
+    public void BossWaitsThenFliesShootsChasesChargesAndResets()
+    {
+        TestLevel.Load();
+        var boss = Level.Boss;
+        var start = boss.transform.position;
+        TestLevel.Do("wait 1");
+        Assert.IsType<EnemyWaitState>(boss.stateMachine.currentState);
+        Assert.True(boss.rb2d.isKinematic);
+        Assert.Equal(start, boss.transform.position);
+
+        Level.Player.stats.currentHealth = 1000; // 撑过几轮弹幕
+        Level.Player.transform.position = new Vector3(112, 0.5f, 0);
+        System.Func<string, bool> seen = s => TestLevel.Log.ToString().Contains(s);
+        for (int i = 0; i < 60 && !(seen("准备追击玩家") && seen("冲撞结束")); i++) TestLevel.Do("wait 1");
+        string log = TestLevel.Log.ToString();
+        int wake = log.IndexOf("BOSS战斗循环开始"), charge = log.IndexOf("在下方角落，准备冲撞");
+        Assert.True(wake > 0 && wake < charge && charge < log.IndexOf("冲撞结束"));
+        Assert.True(log.IndexOf("已到达角落 Fly", wake) < log.IndexOf("在上方角落，准备追击玩家"));
+        Assert.Contains("受到了10点伤害", log); // 追踪弹
+        Assert.Contains("受到了20点伤害", log); // 冲撞
+
+        Level.Player.transform.position = Level.PlayerStart;
+        boss.characterStats.currentHealth = 50;
+        boss.ResetEnemy();
+        TestLevel.Do("wait 1");
+        Assert.IsType<EnemyWaitState>(boss.stateMachine.currentState);
+        Assert.Equal(start, boss.transform.position);
+        Assert.Equal(200, boss.characterStats.currentHealth);
+
+        GameDamageManager.Instance.ProcessDamage(new DamageInfo(Level.Player.gameObject, boss.gameObject, 300, 0, "Hit"));
+        Assert.IsType<EnemyDead>(boss.stateMachine.currentState);
+        TestLevel.Do("wait 4.1");
+        Assert.True(boss == null);
+    }
+}

@@ -1,0 +1,181 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ColourTests
+{
+    // 解锁颜色，站上颜色源按 Using 吸收，等变身结束
+    static void Take(SlimeColor c)
+    {
+        TestLevel.Load();
+        Level.ProcessManager.UnlockColor(c);
+        Level.Player.transform.position = Level.ColorSourceSpot(c);
+        TestLevel.Do("wait 0.04", "Using", "wait 0.5");
+    }
+
+    static void At(float x) => Level.Player.transform.position = new Vector3(x, 0.5f, 0);
+    static float Hp(SlimeColor c) => Level.Enemies[c].characterStats.currentHealth;
+    static Tama[] Bullets => Object.FindObjectsOfType<Tama>();
+
+    [Fact]
+    public void AbsorbUnlockedColourThenReturnToNone()
+    {
+        TestLevel.Load();
+        Level.ProcessManager.UnlockColor(SlimeColor.Red);
+        Level.Player.transform.position = Level.ColorSourceSpot(SlimeColor.Red);
+        TestLevel.Do("wait 0.04", "Using", "wait 0.02");
+        Assert.Equal("PlayerColorChangeState", TestLevel.State);
+        Assert.Equal("Red", Level.Player.nowWtColor);
+        Assert.Equal(15, Level.Player.stats.attackDamage);
+        TestLevel.Do("wait 0.5");
+        Assert.Equal("PlayerIdleState", TestLevel.State);
+        Assert.Equal("Red", Level.Player.colorChangeState.BeforeColor);
+        Assert.Equal(2, Level.Player.SkillCD);
+
+        TestLevel.Do("ReturnColor", "wait 0.5");
+        Assert.Equal("", Level.Player.nowWtColor);
+        Assert.Equal("", Level.Player.colorChangeState.BeforeColor);
+        Assert.Equal(0.5f, Level.Player.SkillCD);
+    }
+
+    [Fact]
+    public void LockedColourIsRefused()
+    {
+        TestLevel.Load();
+        Level.Player.transform.position = Level.ColorSourceSpot(SlimeColor.Purple);
+        TestLevel.Do("wait 0.04", "Using", "wait 0.5");
+        Assert.Contains("脚下的颜色 Purple 尚未被激活！", TestLevel.Log.ToString());
+        Assert.Equal("", Level.Player.nowWtColor);
+        Assert.Equal("PlayerIdleState", TestLevel.State);
+    }
+
+    [Fact]
+    public void GreenShotHitsEnemyAndWaitsForCooldown()
+    {
+        Take(SlimeColor.Green);
+        At(3.5f);
+        TestLevel.Do("Fire", "wait 0.1");
+        Assert.Equal("PlayerGreeShootingState", TestLevel.State);
+        var shot = Assert.Single(Bullets);
+        Assert.True(shot.transform.position.x > Level.Player.combat.firepoint.position.x);
+        TestLevel.Do("wait 0.32", "Fire", "wait 0.02");
+        Assert.Equal("PlayerGreeShootingState", TestLevel.State);
+        Assert.Single(Bullets);
+        TestLevel.Do("wait 1");
+        Assert.Empty(Bullets);
+        Assert.Equal(32, Hp(SlimeColor.Blue));
+    }
+
+    [Fact]
+    public void PurpleHookPullsToGrapplePointAndHurtsHookedEnemy()
+    {
+        Take(SlimeColor.Purple);
+        At(47.5f);
+        TestLevel.Do("Move 1 1", "wait 0.02", "Move 0 0", "Fire", "wait 0.1");
+        Assert.Equal("PlayerPurpleWireState", TestLevel.State);
+        Assert.True(Level.Player.combat.hook.lineRenderer.enabled);
+        TestLevel.Do("wait 0.6");
+        Assert.Equal("PlayerIdleState", TestLevel.State);
+        Assert.False(Level.Player.combat.hook.lineRenderer.enabled);
+        Assert.True(Vector2.Distance(Level.Player.transform.position, Level.GrapplePoint.transform.position) < 3);
+
+        At(52f);
+        TestLevel.Do("Move 1 0", "wait 0.02", "Move 0 0", "wait 0.3", "Fire", "wait 1");
+        Assert.Equal(40, Hp(SlimeColor.Purple));
+        Assert.True(Level.Player.transform.position.x > 55);
+
+        TestLevel.Do("Move 0 1", "wait 0.02", "Move 0 0", "Fire", "wait 0.02"); // 上方什么都没有
+        Assert.Equal("PlayerIdleState", TestLevel.State);
+        Assert.Equal(3, TestLevel.Log.ToString().Split("nowState = PlayerPurpleWireState").Length - 1);
+    }
+
+    [Fact]
+    public void BlueSpringsThenStampsDownOnEnemy()
+    {
+        Take(SlimeColor.Blue);
+        TestLevel.Do("Move -1 0", "wait 0.02", "Move 0 0");
+        At(86f);
+        var dummy = Level.Dummy.GetComponent<CharacterStats>();
+        TestLevel.Do("wait 0.1", "Fire", "wait 0.3");
+        Assert.Equal("PlayerBlueSpringState", TestLevel.State);
+        Assert.True(Level.Player.transform.position.y > 3);
+        TestLevel.Do("Fire", "wait 0.2");
+        Assert.Equal("PlayerBlueBeforeStampingState", TestLevel.State);
+        float y = Level.Player.transform.position.y;
+        TestLevel.Do("wait 0.1");
+        Assert.Equal(y, Level.Player.transform.position.y);
+        TestLevel.Do("wait 0.2");
+        Assert.Equal("PlayerBlueStampingState", TestLevel.State);
+        TestLevel.Do("wait 0.2");
+        Assert.Equal("PlayerBlueStampDownState", TestLevel.State);
+        Assert.Equal(100 - 10 * (1 + Level.Player.StampTimer), dummy.currentHealth, 3);
+        TestLevel.Do("wait 0.5");
+        Assert.Equal("PlayerIdleState", TestLevel.State);
+    }
+
+    [Fact]
+    public void RedChargeReleasesImpactThenCoolsDown()
+    {
+        Take(SlimeColor.Red);
+        At(6.5f);
+        TestLevel.Do("HoldingFire", "Fire", "wait 0.02");
+        Assert.Equal("PlayerRedBeforeChargingState", TestLevel.State);
+        TestLevel.Do("wait 0.42");
+        Assert.Equal("PlayerRedChargeState", TestLevel.State);
+        var effect = Level.Player.feedback.chargeEffectRenderer;
+        Assert.Equal("Charge1", effect.sprite.name);
+        TestLevel.Do("wait 0.6");
+        Assert.Equal("Charge2", effect.sprite.name);
+        float charge = Level.Player.timer, x = Level.Player.transform.position.x;
+        TestLevel.Do("HoldingFire 0", "wait 0.2");
+        Assert.Equal("PlayerRedImpactState", TestLevel.State);
+        Assert.True(Level.Player.transform.position.x > x + 1);
+        Assert.Equal(40 - (10 * (1 + charge) - 2), Hp(SlimeColor.Blue), 3);
+        TestLevel.Do("wait 0.3", "HoldingFire", "Fire", "wait 0.5"); // 冷却中：不蓄力
+        Assert.Equal("PlayerIdleState", TestLevel.State);
+    }
+
+    [Fact]
+    public void YellowPerfectParryHurtsAttackerThenCounterStrikes()
+    {
+        Take(SlimeColor.Yellow);
+        At(7.6f);
+        TestLevel.Do("Fire", "wait 0.02");
+        Assert.Equal("PlayerParryState", TestLevel.State);
+        TestLevel.Do("wait 0.18");
+        Assert.Contains("Perfect Parry!", TestLevel.Log.ToString());
+        Assert.Equal(10, Hp(SlimeColor.Blue)); // 10 × 3，无视防御
+        Assert.Equal(100, Level.Player.stats.currentHealth);
+        Assert.Equal("PlayerIdleState", TestLevel.State);
+        Assert.Contains(Object.FindObjectsOfType<FloatingTextEffect>(), t => t.GetComponent<TMPro.TextMeshPro>().text == "Perfect!");
+
+        TestLevel.Do("Fire", "wait 0.02", "Fire", "wait 0.02");
+        Assert.Equal("PlayerCounterState", TestLevel.State);
+        Assert.Equal(2, Hp(SlimeColor.Blue));
+        TestLevel.Do("wait 0.4");
+        Assert.Equal("PlayerIdleState", TestLevel.State);
+        Assert.Equal(100, Level.Player.stats.currentHealth);
+    }
+
+    [Fact]
+    public void YellowParryShieldsAfterWindowAndReflectsBullet()
+    {
+        Take(SlimeColor.Yellow);
+        TestLevel.Do("Fire", "wait 0.22");
+        Assert.False(Level.Player.ParryState.isPerfectWindow);
+        At(7.6f);
+        TestLevel.Do("wait 0.12");
+        Assert.True(Level.Player.isParrying);
+        Assert.Equal("EnemyAttackState", Level.Enemies[SlimeColor.Blue].stateMachine.currentState.GetType().Name);
+        TestLevel.Do("wait 0.3");
+        Assert.Equal(100, Level.Player.stats.currentHealth);
+        Assert.Equal(40, Hp(SlimeColor.Blue));
+
+        At(41f);
+        for (int i = 0; i < 200 && !Bullets.Any(b => b.transform.position.x < 43); i++) TestLevel.Do("wait 0.02");
+        TestLevel.Do("Fire", "wait 1");
+        Assert.Empty(Bullets);
+        Assert.Equal(28, Hp(SlimeColor.Green));
+        Assert.Equal(100, Level.Player.stats.currentHealth);
+    }
+}
