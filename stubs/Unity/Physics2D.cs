@@ -90,6 +90,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var colliders = Colliders();
+            var bodies = colliders.ToDictionary(c => c, c => c.body);
             var touching = new HashSet<(Collider2D, Collider2D)>();
             foreach (var rb in World.Live<Rigidbody2D>())
             {
@@ -97,7 +98,7 @@ namespace UnityEngine
                 {
                     rb.linearVelocity += (new Vector2(0, -9.81f * rb.gravityScale) + rb.force) * dt;
                     rb.linearVelocity *= 1f / (1f + rb.linearDamping * dt);
-                    Move(rb, colliders, dt, touching);
+                    Move(rb, bodies, dt, touching);
                 }
                 else if (rb.bodyType == RigidbodyType2D.Kinematic)
                     rb.transform.position += (Vector3)(rb.linearVelocity * dt);
@@ -112,7 +113,6 @@ namespace UnityEngine
             contacts.UnionWith(touching);
 
             var now = new HashSet<(Collider2D, Collider2D)>();
-            var bodies = colliders.ToDictionary(c => c, c => c.body);
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
@@ -159,10 +159,10 @@ namespace UnityEngine
         }
 
         // 动态刚体按轴移动，被推出没有动态刚体的实心碰撞体
-        static void Move(Rigidbody2D rb, List<Collider2D> colliders, float dt, HashSet<(Collider2D, Collider2D)> touching)
+        static void Move(Rigidbody2D rb, Dictionary<Collider2D, Rigidbody2D> bodies, float dt, HashSet<(Collider2D, Collider2D)> touching)
         {
-            var shapes = colliders.OfType<BoxCollider2D>().Where(c => !c.isTrigger && c.body == rb).ToList();
-            var solids = colliders.Where(c => !c.isTrigger && (c.body == null || c.body.bodyType != RigidbodyType2D.Dynamic)).ToList();
+            var shapes = bodies.Keys.OfType<BoxCollider2D>().Where(c => !c.isTrigger && bodies[c] == rb).ToList();
+            var solids = bodies.Keys.Where(c => !c.isTrigger && (bodies[c] == null || bodies[c].bodyType != RigidbodyType2D.Dynamic)).ToList();
             for (int axis = 0; axis < 2; axis++)
             {
                 float v = axis == 0 ? rb.linearVelocity.x : rb.linearVelocity.y;
