@@ -4,16 +4,12 @@ using Xunit;
 
 public class ColourTests
 {
-    // 解锁颜色，站上颜色源按 Using 吸收，等变身结束
     static void Take(SlimeColor c)
     {
         TestLevel.Load();
-        Level.ProcessManager.UnlockColor(c);
-        Level.Player.transform.position = Level.ColorSourceSpot(c);
-        TestLevel.Do("wait 0.04", "Using", "wait 0.5");
+        TestLevel.Take(c);
     }
 
-    static void At(float x) => Level.Player.transform.position = new Vector3(x, 0.5f, 0);
     static float Hp(SlimeColor c) => Level.Enemies[c].characterStats.currentHealth;
     static Tama[] Bullets => Object.FindObjectsOfType<Tama>();
 
@@ -53,7 +49,7 @@ public class ColourTests
     public void GreenShotHitsEnemyAndWaitsForCooldown()
     {
         Take(SlimeColor.Green);
-        At(3.5f);
+        TestLevel.Put(3.5f);
         TestLevel.Do("Fire", "wait 0.1");
         Assert.Equal("PlayerGreeShootingState", TestLevel.State);
         var shot = Assert.Single(Bullets);
@@ -70,7 +66,7 @@ public class ColourTests
     public void PurpleHookPullsToGrapplePointAndHurtsHookedEnemy()
     {
         Take(SlimeColor.Purple);
-        At(47.5f);
+        TestLevel.Put(47.5f);
         TestLevel.Do("Move 1 1", "wait 0.02", "Move 0 0", "Fire", "wait 0.1");
         Assert.Equal("PlayerPurpleWireState", TestLevel.State);
         Assert.True(Level.Player.combat.hook.lineRenderer.enabled);
@@ -79,7 +75,7 @@ public class ColourTests
         Assert.False(Level.Player.combat.hook.lineRenderer.enabled);
         Assert.True(Vector2.Distance(Level.Player.transform.position, Level.GrapplePoint.transform.position) < 3);
 
-        At(52f);
+        TestLevel.Put(52f);
         TestLevel.Do("Move 1 0", "wait 0.02", "Move 0 0", "wait 0.3", "Fire", "wait 1");
         Assert.Equal(40, Hp(SlimeColor.Purple));
         Assert.True(Level.Player.transform.position.x > 55);
@@ -94,7 +90,7 @@ public class ColourTests
     {
         Take(SlimeColor.Blue);
         TestLevel.Do("Move -1 0", "wait 0.02", "Move 0 0");
-        At(86f);
+        TestLevel.Put(86f);
         var dummy = Level.Dummy.GetComponent<CharacterStats>();
         TestLevel.Do("wait 0.1", "Fire", "wait 0.3");
         Assert.Equal("PlayerBlueSpringState", TestLevel.State);
@@ -117,7 +113,7 @@ public class ColourTests
     public void RedChargeReleasesImpactThenCoolsDown()
     {
         Take(SlimeColor.Red);
-        At(6.5f);
+        TestLevel.Put(6.5f);
         TestLevel.Do("HoldingFire", "Fire", "wait 0.02");
         Assert.Equal("PlayerRedBeforeChargingState", TestLevel.State);
         TestLevel.Do("wait 0.42");
@@ -139,7 +135,7 @@ public class ColourTests
     public void YellowPerfectParryHurtsAttackerThenCounterStrikes()
     {
         Take(SlimeColor.Yellow);
-        At(7.6f);
+        TestLevel.Put(7.6f);
         TestLevel.Do("Fire", "wait 0.02");
         Assert.Equal("PlayerParryState", TestLevel.State);
         TestLevel.Do("wait 0.18");
@@ -163,7 +159,7 @@ public class ColourTests
         Take(SlimeColor.Yellow);
         TestLevel.Do("Fire", "wait 0.22");
         Assert.False(Level.Player.ParryState.isPerfectWindow);
-        At(7.6f);
+        TestLevel.Put(7.6f);
         TestLevel.Do("wait 0.12");
         Assert.True(Level.Player.isParrying);
         Assert.Equal("EnemyAttackState", Level.Enemies[SlimeColor.Blue].stateMachine.currentState.GetType().Name);
@@ -171,8 +167,8 @@ public class ColourTests
         Assert.Equal(100, Level.Player.stats.currentHealth);
         Assert.Equal(40, Hp(SlimeColor.Blue));
 
-        At(41f);
-        for (int i = 0; i < 200 && !Bullets.Any(b => b.transform.position.x < 43); i++) TestLevel.Do("wait 0.02");
+        TestLevel.Put(41f);
+        TestLevel.Until(() => Bullets.Any(b => b.transform.position.x < 43), 4);
         TestLevel.Do("Fire", "wait 1");
         Assert.Empty(Bullets);
         Assert.Equal(28, Hp(SlimeColor.Green));

@@ -7,18 +7,6 @@ using Xunit;
 public class EnemyTests
 {
     static string Log => TestLevel.Log.ToString();
-    static void Put(float x) => Level.Player.transform.position = new Vector3(x, 0.5f, 0);
-    static void Until(Func<bool> done, float max = 10)
-    {
-        for (float t = 0; t < max && !done(); t += 0.02f) TestLevel.Do("wait 0.02");
-        Assert.True(done());
-    }
-    static void Take(SlimeColor c)
-    {
-        PlayerProcessManager.Instance.UnlockColor(c);
-        Level.Player.transform.position = Level.ColorSourceSpot(c);
-        TestLevel.Do("wait 0.1", "Using", "wait 0.6");
-    }
 
     [Fact]
     public void BlueEnemyPatrolsChasesStrikesAndDies()
@@ -59,8 +47,8 @@ public class EnemyTests
             var e = Level.Enemies[c];
             float hp = Level.Player.stats.currentHealth;
             var seen = new System.Collections.Generic.List<string>();
-            Put(e.transform.position.x - 1.2f);
-            Until(() => { seen.Add(e.stateMachine.currentState.GetType().Name); return seen.Contains("EnemyAttackRecoveryState") && seen.Last() == "EnemyChaseState"; });
+            TestLevel.Put(e.transform.position.x - 1.2f);
+            TestLevel.Until(() => { seen.Add(e.stateMachine.currentState.GetType().Name); return seen.Contains("EnemyAttackRecoveryState") && seen.Last() == "EnemyChaseState"; });
             Assert.Equal(new[] { "EnemyAttackState", "EnemyAttackRecoveryState", "EnemyIdleState", "EnemyChaseState" }, seen.SkipWhile(s => s != "EnemyAttackState").Distinct());
             Assert.Equal(c == SlimeColor.Purple, seen.Contains("EnemyAttackWindupState"));
             Assert.True(Level.Player.stats.currentHealth < hp);
@@ -72,10 +60,10 @@ public class EnemyTests
     {
         TestLevel.Load();
         var green = Level.Enemies[SlimeColor.Green];
-        Put(42);
-        Until(() => Log.Contains("Green1 -> Green2"));
+        TestLevel.Put(42);
+        TestLevel.Until(() => Log.Contains("Green1 -> Green2"));
         Assert.Equal(2, green.enemyData.ModeID);
-        Until(() => Level.Player.stats.currentHealth < 100, 3);
+        TestLevel.Until(() => Level.Player.stats.currentHealth < 100, 3);
         Assert.Contains("skill name is S2", Log);
         Assert.Equal(0, (100 - Level.Player.stats.currentHealth) % 8);
     }
@@ -85,10 +73,10 @@ public class EnemyTests
     {
         TestLevel.Load();
         var yellow = Level.Enemies[SlimeColor.Yellow];
-        Put(67);
-        Until(() => yellow.isGuarding);
+        TestLevel.Put(67);
+        TestLevel.Until(() => yellow.isGuarding);
         Assert.Equal(0.8f, yellow.characterStats.defense);
-        Put(yellow.transform.position.x - 1.2f);
+        TestLevel.Put(yellow.transform.position.x - 1.2f);
         TestLevel.Do("Fire", "wait 0.1");
         Assert.IsType<EnemyAttackState>(yellow.stateMachine.currentState);
         Assert.Equal(85, Level.Player.stats.currentHealth);
@@ -100,12 +88,12 @@ public class EnemyTests
     {
         TestLevel.Load();
         var yellow = Level.Enemies[SlimeColor.Yellow];
-        Put(67);
-        Until(() => yellow.isGuarding);
+        TestLevel.Put(67);
+        TestLevel.Until(() => yellow.isGuarding);
         TestLevel.Do("wait 2.02");
         Assert.False(yellow.isGuarding);
         Assert.Equal(2, yellow.characterStats.defense);
-        Until(() => Log.Contains("受到了12点"));
+        TestLevel.Until(() => Log.Contains("受到了12点"));
         Assert.Equal(78, Level.Player.stats.currentHealth);
     }
 
@@ -118,15 +106,15 @@ public class EnemyTests
         Assert.True(kani.transform.position.x < 89.5f);
         TestLevel.Do("wait 3");
         Assert.True(kani.transform.position.x > 90);
-        Take(SlimeColor.Purple);
-        Put(86);
+        TestLevel.Take(SlimeColor.Purple);
+        TestLevel.Put(86);
         TestLevel.Do("Fire");
-        Until(() => kani.health < 50, 1);
+        TestLevel.Until(() => kani.health < 50, 1);
         Assert.Equal(38, kani.health);
         Assert.True(kani.transform.localScale.x > 1);
         TestLevel.Do("wait 0.1");
         Assert.True(kani.HPbar.activeSelf);
-        for (int i = 0; i < 8 && kani.health > 0; i++) { TestLevel.Do("wait 0.8"); Put(kani.transform.position.x - 4); TestLevel.Do("Fire"); }
+        for (int i = 0; i < 8 && kani.health > 0; i++) { TestLevel.Do("wait 0.8"); TestLevel.Put(kani.transform.position.x - 4); TestLevel.Do("Fire"); }
         TestLevel.Do("wait 0.6");
         Assert.Contains("Kani_teki 死亡了!", Log);
         Assert.True(kani.transform.position.y > 0.5f && kani.transform.eulerAngles.z != 0);
@@ -138,7 +126,7 @@ public class EnemyTests
     public void DummyAttacksLogsHitsAndResets()
     {
         TestLevel.Load();
-        Put(83.3f);
+        TestLevel.Put(83.3f);
         for (int i = 0; i < 7; i++) TestLevel.Do("Fire", "wait 0.4");
         var ui = Level.Dummy.GetComponentsInChildren<TextMeshProUGUI>().ToDictionary(t => t.name);
         Assert.Contains("技能: Hammer", ui["lastHitInfoText"].text);
@@ -157,17 +145,17 @@ public class EnemyTests
         TestLevel.Load();
         var blue = Level.Enemies[SlimeColor.Blue];
         var look = blue.GetComponent<SpriteRenderer>();
-        Put(7.6f);
+        TestLevel.Put(7.6f);
         TestLevel.Do("wait 0.1", "Fire");
-        Until(() => blue.characterStats.currentHealth < 40, 0.3f);
+        TestLevel.Until(() => blue.characterStats.currentHealth < 40, 0.3f);
         Assert.Equal(32, blue.characterStats.currentHealth);
         Assert.Equal("HitFlash", look.material.name);
         TestLevel.Do("wait 0.04");
         Assert.True(blue.rb2d.linearVelocity.x > 0);
         TestLevel.Do("wait 0.3");
-        Put(blue.transform.position.x - 1.4f);
+        TestLevel.Put(blue.transform.position.x - 1.4f);
         TestLevel.Do("Fire");
-        Until(() => blue.characterStats.currentHealth < 32, 0.3f);
+        TestLevel.Until(() => blue.characterStats.currentHealth < 32, 0.3f);
         Assert.Equal(14, blue.characterStats.currentHealth);
         TestLevel.Do("wait 0.2");
         Assert.NotEqual("HitFlash", look.material.name);
@@ -179,7 +167,7 @@ public class EnemyTests
         TestLevel.Load();
         var red = Level.Enemies[SlimeColor.Red];
         red.transform.position = new Vector3(83.6f, 0.5f, 0);
-        Put(83.3f);
+        TestLevel.Put(83.3f);
         TestLevel.Do("wait 2");
         Assert.True(Level.Player.stats.currentHealth < 95);
         Assert.Equal(50, red.characterStats.currentHealth);
@@ -190,12 +178,12 @@ public class EnemyTests
     public void PerfectParryStopsTimeBriefly()
     {
         TestLevel.Load();
-        Take(SlimeColor.Yellow);
+        TestLevel.Take(SlimeColor.Yellow);
         var purple = Level.Enemies[SlimeColor.Purple];
-        Put(57);
-        Until(() => purple.stateMachine.currentState == purple.attackWindupState);
+        TestLevel.Put(57);
+        TestLevel.Until(() => purple.stateMachine.currentState == purple.attackWindupState);
         TestLevel.Do("wait 0.2", "Fire");
-        Until(() => Time.timeScale == 0, 0.3f);
+        TestLevel.Until(() => Time.timeScale == 0, 0.3f);
         TestLevel.Do("wait 0.06");
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(20, purple.characterStats.currentHealth);

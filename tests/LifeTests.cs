@@ -13,7 +13,7 @@ public class LifeTests
         Material original = p.rd.material;
         p.stats.defense = 3;
         p.transform.position = new Vector3(7.4f, 0.5f, 0);
-        for (int i = 0; i < 300 && p.stats.currentHealth == 100; i++) TestLevel.Do("wait 0.02");
+        TestLevel.Until(() => p.stats.currentHealth != 100, 6);
         Assert.Equal(100 - (10 - 3), p.stats.currentHealth);
         Assert.Same(p.OnHitFx, p.rd.material);
         TestLevel.Do("wait 0.2");
@@ -22,7 +22,7 @@ public class LifeTests
         PlayerProcessManager.Instance.UnlockColor(SlimeColor.Blue);
         PlayerProcessManager.Instance.CollectKey(Level.KeyData);
         p.stats.currentHealth = 5;
-        for (int i = 0; i < 300 && !p.isDead; i++) TestLevel.Do("wait 0.02");
+        TestLevel.Until(() => p.isDead, 6);
         Assert.Equal("PlayerDeadState", TestLevel.State);
         Assert.True(Level.DeathScreen.activeSelf);
         Assert.Equal(0, Time.timeScale);

@@ -26,4 +26,21 @@ static class TestLevel
     }
 
     public static string State => Level.Player.StateMachine.currentState.GetType().Name;
+
+    public static void Put(float x) => Level.Player.transform.position = new Vector3(x, 0.5f, 0);
+
+    // 跑帧直到条件成立（最多 max 秒）
+    public static void Until(Func<bool> done, float max = 10)
+    {
+        for (float t = 0; t < max && !done(); t += 0.02f) Do("wait 0.02");
+        Assert.True(done());
+    }
+
+    // 解锁颜色，站上颜色源按 Using 吸收，等变身结束
+    public static void Take(SlimeColor c)
+    {
+        PlayerProcessManager.Instance.UnlockColor(c);
+        Level.Player.transform.position = Level.ColorSourceSpot(c);
+        Do("wait 0.1", "Using", "wait 0.6");
+    }
 }
