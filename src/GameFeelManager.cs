@@ -39,11 +39,14 @@ public class GameFeelManager : MonoBehaviour
     }
 
     // 顿帧：时间静止，按真实时间等待
+    private float scaleBeforeStop = 1f;
+
     private IEnumerator HitStop(float seconds)
     {
+        if (Time.timeScale > 0f) scaleBeforeStop = Time.timeScale; // 同时的几次顿帧记同一个流速
         Time.timeScale = 0f;
         yield return new WaitForSecondsRealtime(seconds);
-        Time.timeScale = 1f;
+        Time.timeScale = scaleBeforeStop; // 恢复之前的时间流速（如慢动作）
     }
 
     // 镜头依次看向两个点，结束后回到原位，期间锁定玩家输入

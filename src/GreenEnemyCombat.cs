@@ -40,7 +40,7 @@ public class GreenEnemyCombat : BaseEnemyCombat
         string _skillName = "S" + enemy.enemyData.ModeID.ToString();
         SkillData _shootSkill = generates.Find(skill => skill.skillName == _skillName);
         Debug.Log($"skill name is {_shootSkill}");
-        Tama[] TamaGenerateOBJs = Instantiate(_shootSkill.genenateOBJs, enemy.ShootTrans).GetComponentsInChildren<Tama>();
+        Tama[] TamaGenerateOBJs = Instantiate(_shootSkill.genenateOBJs, enemy.ShootTrans.position, Quaternion.identity).GetComponentsInChildren<Tama>();
         // 添加检查
         Debug.Log($"找到了 {TamaGenerateOBJs.Length} 个子弹需要初始化。");
         foreach (var item in TamaGenerateOBJs)

@@ -61,8 +61,6 @@ public class PlayerWireController : MonoBehaviour
         if (isHooking || isPulling)
         {
             UpdateRopeVisuals();
-            _start = 0;
-            _end = 0;
             if (isPulling)
             {
                 CheckRopeBreakage();
@@ -91,6 +89,8 @@ public class PlayerWireController : MonoBehaviour
         {
             isHooking = true;
             hookTimer = hookTravelTime;
+            _start = 0;
+            _end = 0;
             lineRenderer.enabled = true;
 
             hookedCollider = hit.collider;

@@ -86,6 +86,17 @@ public class ColourTests
     }
 
     [Fact]
+    public void PurpleRopeThatCannotArriveBreaksAfterThreeSeconds()
+    {
+        Take(SlimeColor.Purple);
+        Level.Player.transform.position = new Vector3(99.6f, 0.5f, 0); // 门前，钩中门后的 BOSS
+        TestLevel.Do("Move 1 0.18", "wait 0.02", "Move 0 0", "Fire", "wait 2.9");
+        Assert.Equal("PlayerPurpleWireState", TestLevel.State);
+        TestLevel.Do("wait 0.4");
+        Assert.Equal("PlayerIdleState", TestLevel.State);
+    }
+
+    [Fact]
     public void BlueSpringsThenStampsDownOnEnemy()
     {
         Take(SlimeColor.Blue);

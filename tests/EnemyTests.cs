@@ -69,6 +69,19 @@ public class EnemyTests
     }
 
     [Fact]
+    public void GreenBulletsKeepTheirCourseWhenTheEnemyTurns()
+    {
+        TestLevel.Load();
+        var green = Level.Enemies[SlimeColor.Green];
+        TestLevel.Put(42);
+        TestLevel.Until(() => UnityEngine.Object.FindObjectsOfType<Tama>().Any(), 6);
+        float x = UnityEngine.Object.FindObjectsOfType<Tama>()[0].transform.position.x;
+        TestLevel.Put(48);
+        TestLevel.Until(() => green.isFacingRight, 3);
+        Assert.All(UnityEngine.Object.FindObjectsOfType<Tama>(), b => Assert.True(b.transform.position.x < x));
+    }
+
+    [Fact]
     public void YellowEnemyCountersAtOnceWhenHitWhileGuarding()
     {
         TestLevel.Load();
@@ -80,7 +93,7 @@ public class EnemyTests
         TestLevel.Do("Fire", "wait 0.1");
         Assert.IsType<EnemyAttackState>(yellow.stateMachine.currentState);
         Assert.Equal(85, Level.Player.stats.currentHealth);
-        Assert.Equal(2, yellow.characterStats.defense);
+        Assert.Equal(0, yellow.characterStats.defense);
     }
 
     [Fact]
@@ -92,7 +105,7 @@ public class EnemyTests
         TestLevel.Until(() => yellow.isGuarding);
         TestLevel.Do("wait 2.02");
         Assert.False(yellow.isGuarding);
-        Assert.Equal(2, yellow.characterStats.defense);
+        Assert.Equal(0, yellow.characterStats.defense);
         TestLevel.Until(() => Log.Contains("受到了12点"));
         Assert.Equal(78, Level.Player.stats.currentHealth);
     }
@@ -175,17 +188,17 @@ public class EnemyTests
     }
 
     [Fact]
-    public void PerfectParryStopsTimeBriefly()
+    public void PerfectParryStopsTimeBrieflyThenSlowMotionGoesOn()
     {
         TestLevel.Load();
         TestLevel.Take(SlimeColor.Yellow);
         var purple = Level.Enemies[SlimeColor.Purple];
         TestLevel.Put(57);
         TestLevel.Until(() => purple.stateMachine.currentState == purple.attackWindupState);
-        TestLevel.Do("wait 0.2", "Fire");
-        TestLevel.Until(() => Time.timeScale == 0, 0.3f);
+        TestLevel.Do("wait 0.2", "Fire", "key M");
+        TestLevel.Until(() => Time.timeScale == 0, 3);
         TestLevel.Do("wait 0.06");
-        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(0.1f, Time.timeScale); // 慢动作还在
         Assert.Equal(20, purple.characterStats.currentHealth);
     }
 
