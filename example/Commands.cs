@@ -4,8 +4,9 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.UI;
 
-// 一行指令：<Action> [x [y]]、wait <秒>、key <KeyCode>；Program 与测试共用
+// 一行指令：<Action> [x [y]]、wait <秒>、key <KeyCode>、click <物体名>；Program 与测试共用
 public static class Commands
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
@@ -22,6 +23,14 @@ public static class Commands
         if (p[0] == "key")
         {
             Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true));
+            Host.Frame();
+            return null;
+        }
+        if (p[0] == "click")
+        {
+            // 像事件系统那样：只点得到启用且可交互的按钮
+            Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == p[1] && b.enabled);
+            if (button != null && button.interactable) button.onClick.Invoke();
             Host.Frame();
             return null;
         }

@@ -4,7 +4,7 @@ using Xunit;
 public class BossTests
 {
     [Fact]
-    public void BossWaitsThenFliesShootsChasesChargesAndResets()
+    public void BossWaitsThenFliesShootsChasesChargesAndDies()
     {
         TestLevel.Load();
         var boss = Level.Boss;
@@ -24,14 +24,6 @@ public class BossTests
         Assert.True(log.IndexOf("已到达角落 Fly", wake) < log.IndexOf("在上方角落，准备追击玩家"));
         Assert.Contains("受到了10点伤害", log); // 追踪弹
         Assert.Contains("受到了20点伤害", log); // 冲撞
-
-        Level.Player.transform.position = Level.PlayerStart;
-        boss.characterStats.currentHealth = 50;
-        boss.ResetEnemy();
-        TestLevel.Do("wait 1");
-        Assert.IsType<EnemyWaitState>(boss.stateMachine.currentState);
-        Assert.Equal(start, boss.transform.position);
-        Assert.Equal(200, boss.characterStats.currentHealth);
 
         GameDamageManager.Instance.ProcessDamage(new DamageInfo(Level.Player.gameObject, boss.gameObject, 300, 0, "Hit"));
         Assert.IsType<EnemyDead>(boss.stateMachine.currentState);

@@ -10,20 +10,21 @@ public class UiTests
     {
         TestLevel.Load();
         var s = Level.SkillButton;
-        TestLevel.Do("wait 0.1");
-        s.UseSkill();
-        TestLevel.Do("wait 2");
+        TestLevel.Do("wait 0.1", "click SkillButton", "wait 2");
         Assert.False(s.skillButton.interactable);
         Assert.True(s.cooldownMask.gameObject.activeSelf);
         Assert.True(s.cooldownText.gameObject.activeSelf);
         Assert.Equal("3.0", s.cooldownText.text);
         Assert.Equal(0.6f, s.cooldownMask.fillAmount, 2);
-        s.UseSkill();
-        Assert.Contains("技能还在冷却中！", TestLevel.Log.ToString());
+        TestLevel.Do("click SkillButton"); // 冷却中按钮不可交互，点击无效
+        Assert.DoesNotContain("技能还在冷却中！", TestLevel.Log.ToString());
         TestLevel.Do("wait 3.1");
         Assert.True(s.skillButton.interactable);
         Assert.False(s.cooldownMask.gameObject.activeSelf);
         Assert.False(s.cooldownText.gameObject.activeSelf);
+        TestLevel.Do("click SkillButton");
+        Assert.True(s.cooldownMask.gameObject.activeSelf);
+        Assert.Equal(2, TestLevel.Log.ToString().Split("使用了技能！").Length - 1);
     }
 
     [Fact]

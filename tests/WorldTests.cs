@@ -67,18 +67,29 @@ public class WorldTests
     }
 
     [Fact]
-    public void ResetPutsClearedTilesBackAndCollidesAgain()
+    public void PlayersDeathPutsClearedTilesBackAndResetsTheStartedBoss()
     {
         TestLevel.Load();
         var map = Level.Match3;
+        var boss = Level.Boss;
+        var start = boss.transform.position;
         var green = map.GetTile(new Vector3Int(78, 0, 0));
-        TestLevel.Do("wait 0.1");
+        TestLevel.Put(112);
+        TestLevel.Until(() => TestLevel.Log.ToString().Contains("BOSS战斗循环开始"));
+        boss.characterStats.currentHealth = 50;
         map.GetComponent<TileInteractionManager>().DestroyTilesInRadius(new Vector3(79, 1, 0), 2, "Green");
         map.GetComponent<TilemapCollider2D>().enabled = false;
         Assert.Null(map.GetTile(new Vector3Int(78, 0, 0)));
-        map.GetComponent<ResettableTilemap>().ResetToInitialState();
+
+        Level.Player.stats.currentHealth = 5; // 走到蓝色敌人面前被打死
+        TestLevel.Put(7.6f);
+        TestLevel.Until(() => Level.Player.isDead);
         Assert.Same(green, map.GetTile(new Vector3Int(78, 0, 0)));
         Assert.Equal(4, map.cellBounds.allPositionsWithin.Count(map.HasTile));
         Assert.True(map.GetComponent<TilemapCollider2D>().enabled);
+        TestLevel.Do("wait 1");
+        Assert.IsType<EnemyWaitState>(boss.stateMachine.currentState);
+        Assert.Equal(start, boss.transform.position);
+        Assert.Equal(200, boss.characterStats.currentHealth);
     }
 }

@@ -13,7 +13,8 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+        // 与场景里连好的调用一样，目标已销毁的监听者不再调用
+        public void Invoke() { foreach (var l in listeners.ToArray()) if (!(l.Target is Object o) || o != null) l(); }
     }
 }
 

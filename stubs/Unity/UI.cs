@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, so that the project's scripts run outside Unity:
-// the canvas, UI images and buttons, TextMeshPro texts, and the 2D light (nothing is drawn).
+// the canvas, UI images and buttons (clicked through onClick), TextMeshPro texts, and the 2D light (nothing is drawn).
 namespace UnityEngine
 {
     public class Canvas : Behaviour { }
@@ -17,6 +17,7 @@ namespace UnityEngine.UI
     public class Button : Behaviour
     {
         public bool interactable = true;
+        public Events.UnityEvent onClick = new Events.UnityEvent();
     }
 }
 
