@@ -168,8 +168,10 @@ public class ColourTests
     public void YellowParryShieldsAfterWindowAndReflectsBullet()
     {
         Take(SlimeColor.Yellow);
+        TestLevel.Put(6.4f); // 敌人走进完美窗口：身体与攻击触发区不算攻击
         TestLevel.Do("Fire", "wait 0.22");
         Assert.False(Level.Player.ParryState.isPerfectWindow);
+        Assert.DoesNotContain("Normal Block", TestLevel.Log.ToString());
         TestLevel.Put(7.6f);
         TestLevel.Do("wait 0.12");
         Assert.True(Level.Player.isParrying);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine, so that the project's scripts run outside Unity:
-// 2D physics with axis-aligned boxes: bodies, colliders, trigger and collision messages, queries.
+// 2D physics with axis-aligned boxes: bodies, colliders, trigger and collision messages, queries,
+// and the layer collision matrix (IgnoreLayerCollision).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,6 +85,20 @@ namespace UnityEngine
     {
         internal static readonly HashSet<(Collider2D, Collider2D)> pairs = new HashSet<(Collider2D, Collider2D)>();
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+        // 层碰撞矩阵：被忽略的两层之间没有触发与碰撞（查询不受影响）
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) ignoredLayers.Add(pair); else ignoredLayers.Remove(pair);
+        }
+
+        static bool Meet(Collider2D a, Collider2D b)
+        {
+            int la = a.gameObject.layer, lb = b.gameObject.layer;
+            return !ignoredLayers.Contains((Math.Min(la, lb), Math.Max(la, lb)));
+        }
 
         static List<Collider2D> Colliders() => World.Live<Collider2D>().Where(c => c.enabled).ToList();
 
@@ -119,7 +134,7 @@ namespace UnityEngine
                     Collider2D a = colliders[i], b = colliders[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
                     Rigidbody2D ba = bodies[a], bb = bodies[b];
-                    if (ba == null && bb == null || ba == bb) continue;
+                    if (ba == null && bb == null || ba == bb || !Meet(a, b)) continue;
                     if (a is BoxCollider2D box ? b.Overlaps(box.box) : b is BoxCollider2D boxB && a.Overlaps(boxB.box)) now.Add((a, b));
                 }
             foreach (var (a, b) in now)
@@ -169,7 +184,7 @@ namespace UnityEngine
                 rb.transform.position += axis == 0 ? new Vector3(v * dt, 0) : new Vector3(0, v * dt);
                 if (v == 0) continue;
                 foreach (var shape in shapes)
-                    foreach (var solid in solids)
+                    foreach (var solid in solids.Where(s => Meet(shape, s)))
                         foreach (var o in solid.BoxesNear(shape.box).ToList())
                         {
                             Box s = shape.box;
