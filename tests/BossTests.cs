@@ -17,13 +17,14 @@ public class BossTests
         Level.Player.stats.currentHealth = 1000; // 撑过几轮弹幕
         Level.Player.transform.position = new Vector3(112, 0.5f, 0);
         System.Func<string, bool> seen = s => TestLevel.Log.ToString().Contains(s);
-        for (int i = 0; i < 60 && !(seen("准备追击玩家") && seen("冲撞结束")); i++) TestLevel.Do("wait 1");
+        System.Func<int> charged = () => TestLevel.Log.ToString().Split("受到了20点伤害").Length - 1;
+        for (int i = 0; i < 60 && !(seen("准备追击玩家") && seen("冲撞结束") && charged() >= 2); i++) TestLevel.Do("wait 1");
         string log = TestLevel.Log.ToString();
         int wake = log.IndexOf("BOSS战斗循环开始"), charge = log.IndexOf("在下方角落，准备冲撞");
         Assert.True(wake > 0 && wake < charge && charge < log.IndexOf("冲撞结束"));
         Assert.True(log.IndexOf("已到达角落 Fly", wake) < log.IndexOf("在上方角落，准备追击玩家"));
         Assert.Contains("受到了10点伤害", log); // 追踪弹
-        Assert.Contains("受到了20点伤害", log); // 冲撞
+        Assert.True(charged() >= 2); // 每次冲撞都能打中
 
         GameDamageManager.Instance.ProcessDamage(new DamageInfo(Level.Player.gameObject, boss.gameObject, 300, 0, "Hit"));
         Assert.IsType<EnemyDead>(boss.stateMachine.currentState);

@@ -147,6 +147,7 @@ public class EnemyTests
         Assert.Equal(95, Level.Player.stats.currentHealth);
         TestLevel.Do("wait 5");
         Assert.Equal(3, Log.Split("沙包：已触发攻击动画").Length - 1);
+        Assert.Equal(85, Level.Player.stats.currentHealth); // 每一拳都打中
         Assert.Equal(100, Level.Dummy.GetComponent<CharacterStats>().currentHealth);
         Assert.Equal("等待攻击...", ui["lastHitInfoText"].text);
         Assert.Equal("伤害日志", ui["logText"].text);
@@ -203,21 +204,12 @@ public class EnemyTests
     }
 
     [Fact]
-    public void SwingZoneSettlesDamageOncePerSwing()
+    public void SwingRecordsItsHitAndSettlesItOncePerSwing()
     {
         TestLevel.Load();
-        var zone = new GameObject("SwingZone");
-        zone.transform.position = Level.PlayerStart;
-        zone.AddComponent<BoxCollider2D>().isTrigger = true;
-        var mon = zone.AddComponent<AttackHitBoxMon>();
-        TestLevel.Do("wait 0.02");
-        mon.SettleDamage(7);
-        mon.SettleDamage(7);
-        Assert.Equal(93, Level.Player.stats.currentHealth);
-        zone.SetActive(false);
-        zone.SetActive(true);
-        TestLevel.Do("wait 0.02");
-        mon.SettleDamage(7);
+        TestLevel.Put(-8); // 坑左边的摆锤里
+        TestLevel.Do("wait 2");
+        Assert.Equal(2, Log.Split("damage player").Length - 1);
         Assert.Equal(86, Level.Player.stats.currentHealth);
     }
 }

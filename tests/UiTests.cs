@@ -34,10 +34,9 @@ public class UiTests
         Level.ProcessManager.UnlockColor(SlimeColor.Yellow);
         Level.Player.transform.position = Level.ColorSourceSpot(SlimeColor.Yellow);
         TestLevel.Do("wait 0.1", "Using", "Using 0", "wait 0.6");
-        Level.Player.transform.position = new Vector3(81.8f, 0.5f, 0); // 沙包的攻击判定在 83–84
-        TestLevel.Do("wait 0.1", "Fire", "wait 0.04");
-        Level.Player.transform.position = new Vector3(82.6f, 0.5f, 0);
-        TestLevel.Do("wait 0.04");
+        Level.Player.transform.position = new Vector3(82.6f, 0.5f, 0); // 沙包的攻击判定在 83–84，出拳时显示
+        TestLevel.Until(() => TestLevel.Log.ToString().Split("沙包：已触发攻击动画").Length == 3);
+        TestLevel.Do("wait 0.06", "Fire", "wait 0.2"); // 对准出拳：完美弹反
         var text = Object.FindObjectsOfType<FloatingTextEffect>().Single();
         var tmp = text.GetComponent<TMPro.TextMeshPro>();
         float y = text.transform.position.y;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, so that the project's scripts run outside Unity:
-// animation clips with their events, and plain renderers, cameras and render textures (nothing is drawn).
+// animation clips with their events and on/off curves, and plain renderers, cameras and render textures (nothing is drawn).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,13 +10,19 @@ namespace UnityEngine
     {
         public float time;
         public string functionName;
+        public float floatParameter;
     }
+
+    public enum WrapMode { Default, Loop }
 
     public class AnimationClip : Object
     {
         public float length;
+        public WrapMode wrapMode;
         internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        internal readonly List<(string path, Type type, string property, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
         public void AddEvent(AnimationEvent e) => events.Add(e);
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) => curves.Add((relativePath, type, propertyName, curve));
     }
 
     public class RuntimeAnimatorController : Object
@@ -39,19 +45,39 @@ namespace UnityEngine
         public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName);
         public void SetTrigger(string name) => Play(name);
 
-        // 推进当前片段，到时的动画事件经 SendMessage 发给本物体
+        // 启用时进入默认状态：控制器的第一个片段
+        void OnEnable() => Play(runtimeAnimatorController?.animationClips.FirstOrDefault()?.name);
+
+        // 推进当前片段：按曲线设启用，到时的动画事件经 SendMessage 发给本物体；循环片段到头重来
         internal void Advance(float dt)
         {
             if (current == null || !enabled) return;
             var clip = current;
             float from = clipTime;
             clipTime += dt;
+            Sample(clip, Math.Min(clipTime, clip.length));
             foreach (var e in clip.events.Where(e => e.time > from && e.time <= clipTime).ToList())
             {
-                gameObject.SendMessage(e.functionName);
+                gameObject.SendMessage(e.functionName, e.floatParameter);
                 if (current != clip) return;
             }
-            if (clipTime >= clip.length) current = null;
+            if (clipTime < clip.length) return;
+            if (clip.wrapMode == WrapMode.Loop) clipTime -= clip.length;
+            else current = null;
+        }
+
+        // m_IsActive 设路径所指物体的启用，m_Enabled 设其上该类型组件的启用
+        void Sample(AnimationClip clip, float time)
+        {
+            foreach (var (path, type, property, curve) in clip.curves)
+            {
+                Transform target = path.Split('/', StringSplitOptions.RemoveEmptyEntries)
+                    .Aggregate(transform, (t, name) => t?.children.FirstOrDefault(c => c.name == name));
+                bool on = curve.Evaluate(time) != 0;
+                if (target == null) continue;
+                if (property == "m_IsActive") target.gameObject.SetActive(on);
+                else if (property == "m_Enabled" && target.gameObject.components.FirstOrDefault(type.IsInstanceOfType) is Behaviour b) b.enabled = on;
+            }
         }
     }
 
@@ -81,11 +107,21 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
     }
 
+    public struct Keyframe
+    {
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+    }
+
     [Serializable]
     public class AnimationCurve
     {
-        // 没有关键帧的曲线处处为 0
-        public float Evaluate(float time) => 0f;
+        public Keyframe[] keys = new Keyframe[0];
+        public AnimationCurve() { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        // 不插值：每个关键帧的值保持到下一个（如 Unity 里开关属性的曲线）；没有关键帧的曲线处处为 0
+        public float Evaluate(float time) => keys.Length == 0 ? 0f : keys.LastOrDefault(k => k.time <= time, keys[0]).value;
     }
 
     public class Camera : Behaviour

@@ -193,7 +193,7 @@ namespace UnityEngine
                 c.awoken = true;
                 if (c is MonoBehaviour) Call(c, "Awake");
             }
-            if (c is MonoBehaviour b && b.enabled && !b.destroyed && c.owner.IsLive) Call(c, "OnEnable");
+            if (c is Behaviour b && b.enabled && !b.destroyed && c.owner.IsLive) Call(c, "OnEnable");
         }
 
         internal static void Activate(GameObject go)
