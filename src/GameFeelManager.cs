@@ -38,9 +38,9 @@ public class GameFeelManager : MonoBehaviour
         if (renderer != null) renderer.material = original; // 期间可能已被销毁
     }
 
-    // 顿帧：时间静止，按真实时间等待
     private float scaleBeforeStop = 1f;
 
+    // 顿帧：时间静止，按真实时间等待
     private IEnumerator HitStop(float seconds)
     {
         if (Time.timeScale > 0f) scaleBeforeStop = Time.timeScale; // 同时的几次顿帧记同一个流速
