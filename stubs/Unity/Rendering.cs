@@ -73,8 +73,8 @@ namespace UnityEngine
             {
                 Transform target = path.Split('/', StringSplitOptions.RemoveEmptyEntries)
                     .Aggregate(transform, (t, name) => t?.children.FirstOrDefault(c => c.name == name));
-                bool on = curve.Evaluate(time) != 0;
                 if (target == null) continue;
+                bool on = curve.Evaluate(time) != 0;
                 if (property == "m_IsActive") target.gameObject.SetActive(on);
                 else if (property == "m_Enabled" && target.gameObject.components.FirstOrDefault(type.IsInstanceOfType) is Behaviour b) b.enabled = on;
             }
@@ -109,14 +109,14 @@ namespace UnityEngine
 
     public struct Keyframe
     {
-        public float time, value;
+        internal readonly float time, value;
         public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     [Serializable]
     public class AnimationCurve
     {
-        public Keyframe[] keys = new Keyframe[0];
+        readonly Keyframe[] keys = new Keyframe[0];
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
