@@ -29,8 +29,8 @@ public static class Commands
         if (p[0] == "click")
         {
             // 像事件系统那样：只点得到启用且可交互的按钮
-            Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == p[1] && b.enabled);
-            if (button != null && button.interactable) button.onClick.Invoke();
+            Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == p[1] && b.enabled && b.interactable);
+            if (button != null) button.onClick.Invoke();
             Host.Frame();
             return null;
         }

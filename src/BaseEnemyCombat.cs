@@ -190,10 +190,10 @@ public abstract class BaseEnemyCombat : MonoBehaviour
     // </summary>
     public void StopCombat()
     {
-        // 强制停止所有正在进行的攻击序列
+        // 强制停止所有正在进行的攻击序列（连同其中另起的攻击协程）
         if (currentAttackSequenceRoutine != null)
         {
-            StopCoroutine(currentAttackSequenceRoutine);
+            StopAllCoroutines();
             currentAttackSequenceRoutine = null;
         }
 

@@ -22,7 +22,7 @@ public class ColorSlot : MonoBehaviour
     // ✅ 判断该颜色是否支持二段跳
     public bool GetDoubleJump()
     {
-        return nowColor.doubleJump;
+        return nowColor != null && nowColor.doubleJump;
     }
 
     // 可扩展：公开设置颜色函数

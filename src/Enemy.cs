@@ -182,8 +182,8 @@ public class Enemy : MonoBehaviour
 
         if (patrolPointA != null)
         {
-            isFacingRight = patrolPointA.position.x > transform.position.x;
             FlipTowards(patrolPointA.position);
+            isFacingRight = patrolPointA.position.x > transform.position.x;
         }
     }
 

@@ -6,6 +6,8 @@ public class FogPersistence : MonoBehaviour
     public Transform revealer;
     [Tooltip("专门渲染迷雾遮罩的相机")]
     public Camera fogCamera;
+    [Tooltip("把本帧揭示的区域叠加进持久纹理的材质（混合取较亮者，如 BlendOp Max）")]
+    public Material accumulateMaterial;
 
     // 这些变量将由脚本在代码中自动管理
     private RenderTexture tempRT;
@@ -59,8 +61,8 @@ public class FogPersistence : MonoBehaviour
         // 3. 将相机画面渲染到 tempRT
         fogCamera.Render();
 
-        // 4. (核心) 将 tempRT 的结果复制到 persistentFogRT (保证了持久化)
-        Graphics.Blit(tempRT, persistentFogRT);
+        // 4. (核心) 将 tempRT 的结果叠加到 persistentFogRT (保证了持久化)
+        Graphics.Blit(tempRT, persistentFogRT, accumulateMaterial);
 
         // 5. 将相机的输出目标恢复为 null (渲染到屏幕)
         fogCamera.targetTexture = null;

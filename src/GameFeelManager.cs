@@ -31,22 +31,24 @@ public class GameFeelManager : MonoBehaviour
 
     private IEnumerator HitFlash(SpriteRenderer renderer)
     {
-        if (renderer.material == flashMaterial) yield break; // 正在闪白中
-        Material original = renderer.material;
-        renderer.material = flashMaterial;
+        if (renderer.sharedMaterial == flashMaterial) yield break; // 正在闪白中（material 取到的是实例副本，要比共享材质）
+        Material original = renderer.sharedMaterial;
+        renderer.sharedMaterial = flashMaterial;
         yield return new WaitForSeconds(flashDuration);
-        if (renderer != null) renderer.material = original; // 期间可能已被销毁
+        if (renderer != null) renderer.sharedMaterial = original; // 期间可能已被销毁
     }
 
     private float scaleBeforeStop = 1f;
+    private int stopsRunning = 0;
 
     // 顿帧：时间静止，按真实时间等待
     private IEnumerator HitStop(float seconds)
     {
-        if (Time.timeScale > 0f) scaleBeforeStop = Time.timeScale; // 同时的几次顿帧记同一个流速
+        if (stopsRunning++ == 0) scaleBeforeStop = Time.timeScale; // 重叠的几次顿帧记第一次之前的流速
         Time.timeScale = 0f;
         yield return new WaitForSecondsRealtime(seconds);
-        Time.timeScale = scaleBeforeStop; // 恢复之前的时间流速（如慢动作）
+        // 最后一次顿帧结束才恢复之前的时间流速（如慢动作）；玩家已死则留着死亡画面的暂停
+        if (--stopsRunning == 0 && !PlayerProcessManager.Instance.player.isDead) Time.timeScale = scaleBeforeStop;
     }
 
     // 镜头依次看向两个点，结束后回到原位，期间锁定玩家输入

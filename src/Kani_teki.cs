@@ -63,7 +63,7 @@ public class Kani_teki : MonoBehaviour
         {
             HPbar.gameObject.SetActive(true);
         }
-        if (APos == null || BPos == null)
+        if (APos == null || BPos == null || health <= 0)
         {
             return;
         }

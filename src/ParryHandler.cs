@@ -46,7 +46,7 @@ public class ParryHandler : MonoBehaviour
                 }
                 tama.Reflect(player.gameObject);
             }
-            else
+            else if (attackHitbox != null)
             {
                 Debug.Log("Normal Block");
                 DamageInfo damageInfo = new DamageInfo

@@ -81,10 +81,10 @@ public class Player : MonoBehaviour
     public Vector2 moveInput { get; private set; }
     public float originalGravityScale { get; private set; }
 
-    [SerializeField] public ColorSlot ColorSlot { get; private set; }
+    [field: SerializeField] public ColorSlot ColorSlot { get; private set; }
 
     #region States声明
-    [Header("Core Components / コアコンポーネント / 核心组件")]
+    [field: Header("Core Components / コアコンポーネント / 核心组件")]
 
     public Animator animator { get; private set; }
     public Rigidbody2D rb { get; private set; }

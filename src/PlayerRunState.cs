@@ -31,7 +31,7 @@ public class PlayerRunState : PlayerState
         {
             stateMachine.ChangeState(player.idleState);
         }
-        if (!player.isRunPressed)
+        else if (!player.isRunPressed)
         {
             stateMachine.ChangeState(player.moveState);
         }

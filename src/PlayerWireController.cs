@@ -216,9 +216,14 @@ public class PlayerWireController : MonoBehaviour
         {
             targetPosition = hookedTargetTransform.position;
         }
-        else
+        else if (latchPoint != Vector2.zero)
         {
             targetPosition = latchPoint;
+        }
+        else
+        {
+            StopPull(); // 钩住的敌人已被销毁
+            return;
         }
 
         if (Vector2.Distance(player.transform.position, targetPosition) < arrivalThreshold)

@@ -126,6 +126,7 @@ public class Tama : MonoBehaviour
     public void Reflect(GameObject newAttacker)
     {
         this.attacker = newAttacker;
+        this.target = null; // 不再追踪原目标（弹反者）
         // 简单的反射是直接把方向取反
         this.initialFlyDirection = -this.initialFlyDirection; // 反转初始方向
         this.speed *= 1.2f; // 弹反后速度变快

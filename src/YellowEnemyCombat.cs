@@ -28,6 +28,7 @@ public class YellowEnemyCombat : BaseEnemyCombat
         }
         else
         {
+            enemy.characterStats.defense = _defense; // 不反击也要把防御恢复
             Debug.LogWarning($"[{gameObject.name}] 尝试反击，但未在技能列表中找到名为 'Counter' 的SkillData！");
         }
     }

@@ -31,4 +31,20 @@ public class BossTests
         TestLevel.Do("wait 4.1");
         Assert.True(boss == null);
     }
+
+    [Fact]
+    public void ResetMidVolleyStopsTheVolley()
+    {
+        TestLevel.Load();
+        var boss = Level.Boss;
+        Level.Player.stats.currentHealth = 1000;
+        TestLevel.Put(112);
+        TestLevel.Until(() => Object.FindObjectsOfType<Tama>().Length > 0);
+        var fired = Object.FindObjectsOfType<Tama>();
+        TestLevel.Put(94.5f); // 离开探测范围，免得重置后又被唤醒
+        boss.ResetEnemy(); // 玩家死亡时的重置
+        TestLevel.Do("wait 1");
+        Assert.IsType<EnemyWaitState>(boss.stateMachine.currentState);
+        Assert.All(Object.FindObjectsOfType<Tama>(), b => Assert.Contains(b, fired));
+    }
 }

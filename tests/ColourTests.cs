@@ -83,6 +83,15 @@ public class ColourTests
         TestLevel.Do("Move 0 1", "wait 0.02", "Move 0 0", "Fire", "wait 0.02"); // 上方什么都没有
         Assert.Equal("PlayerIdleState", TestLevel.State);
         Assert.Equal(3, TestLevel.Log.ToString().Split("nowState = PlayerPurpleWireState").Length - 1);
+
+        Level.Player.transform.position = new Vector3(86, 0.5f, 0); // 拉向蟹时它没了：不被拉向原点
+        TestLevel.Do("Move 1 0", "wait 0.02", "Move 0 0", "Fire", "wait 0.2");
+        Assert.True(Level.Player.combat.hook.getisPulling());
+        Object.Destroy(Level.Kani.gameObject);
+        float x = Level.Player.transform.position.x;
+        TestLevel.Do("wait 0.1");
+        Assert.False(Level.Player.combat.hook.getisPulling());
+        Assert.True(Level.Player.transform.position.x >= x);
     }
 
     [Fact]
@@ -186,5 +195,27 @@ public class ColourTests
         Assert.Empty(Bullets);
         Assert.Equal(28, Hp(SlimeColor.Green));
         Assert.Equal(100, Level.Player.stats.currentHealth);
+
+        // 完美窗口里碰到攻击层上既非攻击判定也非子弹的触发器（摆锤）：不算格挡，也不出错
+        Object.FindObjectsOfType<AttackHitBoxMon>().Single().gameObject.layer = Level.AttackLayer;
+        TestLevel.Do("wait 1");
+        TestLevel.Put(-7.2f);
+        TestLevel.Until(() => Time.time % 1 > 0.18f && Time.time % 1 < 0.22f, 1); // 摆锤每秒 0.3 时挥出
+        TestLevel.Do("Fire", "wait 0.2");
+        Assert.Contains("damage player", TestLevel.Log.ToString());
+        Assert.DoesNotContain("[Error]", TestLevel.Log.ToString());
+    }
+
+    [Fact]
+    public void ReflectedHomingShotStopsChasingTheParrier()
+    {
+        Take(SlimeColor.Yellow);
+        Level.Player.stats.currentHealth = 1000;
+        TestLevel.Put(112);
+        TestLevel.Until(() => Bullets.Any(b => Vector2.Distance(b.transform.position, Level.Player.transform.position) < 1.8f));
+        TestLevel.Do("Fire", "wait 0.2");
+        Assert.Contains("Perfect Parry!", TestLevel.Log.ToString());
+        TestLevel.Do("wait 1.5"); // 弹回的子弹沿来路飞走，不再绕着弹反者转
+        Assert.Contains(Bullets, b => b.transform.position.x > Level.Player.transform.position.x + 10);
     }
 }

@@ -42,6 +42,10 @@ public class EnemyTests
     public void RedAndPurpleRunWindupAttackRecoveryPauseThenChase()
     {
         TestLevel.Load();
+        var red = Level.Enemies[SlimeColor.Red];
+        red.patrolPointA.position = red.transform.position + Vector3.right * 2; // 巡逻点 A 在右：开场转过去（美术朝左）
+        TestLevel.Do("wait 0.02");
+        Assert.True(red.isFacingRight && red.transform.localScale.x < 0);
         foreach (var c in new[] { SlimeColor.Red, SlimeColor.Purple })
         {
             var e = Level.Enemies[c];
@@ -159,11 +163,12 @@ public class EnemyTests
         TestLevel.Load();
         var blue = Level.Enemies[SlimeColor.Blue];
         var look = blue.GetComponent<SpriteRenderer>();
+        var original = look.sharedMaterial;
         TestLevel.Put(7.6f);
         TestLevel.Do("wait 0.1", "Fire");
         TestLevel.Until(() => blue.characterStats.currentHealth < 40, 0.3f);
         Assert.Equal(32, blue.characterStats.currentHealth);
-        Assert.Equal("HitFlash", look.material.name);
+        Assert.Same(Level.FeelManager.flashMaterial, look.sharedMaterial);
         TestLevel.Do("wait 0.04");
         Assert.True(blue.rb2d.linearVelocity.x > 0);
         TestLevel.Do("wait 0.3");
@@ -172,7 +177,13 @@ public class EnemyTests
         TestLevel.Until(() => blue.characterStats.currentHealth < 32, 0.3f);
         Assert.Equal(14, blue.characterStats.currentHealth);
         TestLevel.Do("wait 0.2");
-        Assert.NotEqual("HitFlash", look.material.name);
+        Assert.Same(original, look.sharedMaterial);
+        // 闪白中再受一击：不把闪白材质当成原材质存下
+        GameDamageManager.Instance.ProcessDamage(new DamageInfo(Level.Player.gameObject, blue.gameObject, 3, 0, "Hit"));
+        TestLevel.Do("wait 0.04");
+        GameDamageManager.Instance.ProcessDamage(new DamageInfo(Level.Player.gameObject, blue.gameObject, 3, 0, "Hit"));
+        TestLevel.Do("wait 0.2");
+        Assert.Same(original, look.sharedMaterial);
     }
 
     [Fact]
@@ -201,6 +212,19 @@ public class EnemyTests
         TestLevel.Do("wait 0.06");
         Assert.Equal(0.1f, Time.timeScale); // 慢动作还在
         Assert.Equal(20, purple.characterStats.currentHealth);
+
+        Level.FeelManager.TriggerHitStop(0.1f);
+        TestLevel.Do("wait 0.06");
+        Level.FeelManager.TriggerHitStop(0.1f); // 前一次结束时后一次还没完
+        TestLevel.Do("wait 0.06");
+        Assert.Equal(0, Time.timeScale);
+        TestLevel.Do("wait 0.06");
+        Assert.Equal(0.1f, Time.timeScale);
+        Level.FeelManager.TriggerHitStop(0.1f);
+        Level.Player.stats.currentHealth = 0; // 顿帧中死去：死亡画面保持暂停
+        TestLevel.Do("wait 0.2");
+        Assert.Equal("PlayerDeadState", TestLevel.State);
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]

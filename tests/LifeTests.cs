@@ -10,14 +10,14 @@ public class LifeTests
     {
         TestLevel.Load();
         Player p = Level.Player;
-        Material original = p.rd.material;
+        Material original = p.rd.sharedMaterial;
         p.stats.defense = 3;
         p.transform.position = new Vector3(7.4f, 0.5f, 0);
         TestLevel.Until(() => p.stats.currentHealth != 100, 6);
         Assert.Equal(100 - (10 - 3), p.stats.currentHealth);
-        Assert.Same(p.OnHitFx, p.rd.material);
+        Assert.Same(p.OnHitFx, p.rd.sharedMaterial);
         TestLevel.Do("wait 0.2");
-        Assert.Same(original, p.rd.material);
+        Assert.Same(original, p.rd.sharedMaterial);
 
         PlayerProcessManager.Instance.UnlockColor(SlimeColor.Blue);
         PlayerProcessManager.Instance.CollectKey(Level.KeyData);

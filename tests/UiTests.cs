@@ -75,6 +75,9 @@ public class UiTests
         cam.backgroundColor = Color.red;
         TestLevel.Do("wait 0.02");
         Assert.All(persistent.pixels, p => Assert.Equal(Color.red, p));
+        persistent.pixels[0] = Color.white; // 之前揭示过的地方不再被盖掉
+        TestLevel.Do("wait 0.02");
+        Assert.Equal(Color.white, persistent.pixels[0]);
 
         TestLevel.Load();
         Level.Fog.fogCamera = null;

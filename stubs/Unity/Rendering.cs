@@ -87,7 +87,20 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material = new Material();
+        Material shared = new Material();
+        bool instanced;
+        public Material sharedMaterial { get => shared; set { shared = value; instanced = false; } }
+
+        // 如 Unity：读 material 时先把共享材质复制成本渲染器自己的实例，之后读到的都是这个实例
+        public Material material
+        {
+            get
+            {
+                if (!instanced && shared != null) { shared = new Material { name = shared.name + " (Instance)" }; instanced = true; }
+                return shared;
+            }
+            set => sharedMaterial = value;
+        }
     }
 
     public class SpriteRenderer : Renderer
@@ -163,6 +176,14 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(RenderTexture source, RenderTexture dest) => Array.Copy(source.pixels, dest.pixels, Math.Min(source.pixels.Length, dest.pixels.Length));
+        // 经材质叠加：替身不跑着色器，按项目里这样用的材质（BlendOp Max）逐通道取较亮者
+        public static void Blit(RenderTexture source, RenderTexture dest, Material mat)
+        {
+            for (int i = 0; i < Math.Min(source.pixels.Length, dest.pixels.Length); i++)
+            {
+                Color s = source.pixels[i], d = dest.pixels[i];
+                dest.pixels[i] = new Color(Math.Max(s.r, d.r), Math.Max(s.g, d.g), Math.Max(s.b, d.b), Math.Max(s.a, d.a));
+            }
+        }
     }
 }
