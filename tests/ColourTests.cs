@@ -84,7 +84,7 @@ public class ColourTests
         Assert.Equal("PlayerIdleState", TestLevel.State);
         Assert.Equal(3, TestLevel.Log.ToString().Split("nowState = PlayerPurpleWireState").Length - 1);
 
-        Level.Player.transform.position = new Vector3(86, 0.5f, 0); // 拉向蟹时它没了：不被拉向原点
+        TestLevel.Put(86); // 拉向蟹时它没了：不被拉向原点
         TestLevel.Do("Move 1 0", "wait 0.02", "Move 0 0", "Fire", "wait 0.2");
         Assert.True(Level.Player.combat.hook.getisPulling());
         Object.Destroy(Level.Kani.gameObject);
