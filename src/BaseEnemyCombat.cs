@@ -64,7 +64,7 @@ public abstract class BaseEnemyCombat : MonoBehaviour
                 yield break;
             }
             float moveDirection = (distance > skill.optimalRange) ? 1f : -1f;
-            Vector2 direction = (Vector2)(enemy.playerTransform.position - transform.position).normalized;
+            Vector2 direction = (enemy.playerTransform.position - transform.position).normalized;
             enemy.rb2d.linearVelocity = direction * enemy.enemyData.chaseSpeed * moveDirection;
             enemy.FlipTowards(enemy.playerTransform.position);
             yield return null;

@@ -343,7 +343,7 @@ public class Enemy : MonoBehaviour
     {
         if (Modes == null) return;
         int NowModeID = enemyData.ModeID;
-        List<EnemyDataSO> availableModes = Modes.Where(Modes => Modes.ModeID != NowModeID).ToList();
+        List<EnemyDataSO> availableModes = Modes.Where(mode => mode.ModeID != NowModeID).ToList();
 
         if (availableModes.Count > 0)
         {

@@ -62,9 +62,9 @@ public class PlayerProcessManager : MonoBehaviour
             Debug.Log($"<color=yellow>获得了钥匙: {key.keyId}</color>");
             OnKeyCollected?.Invoke(key); // 触发事件，通知视觉系统
 
-            string colorName = key.keyId.ToString();
+            string colorName = key.keyId;
             
-            string hexColor = key.keyId.ToString();
+            string hexColor = key.keyId;
             string message = $"<color=black>Now I get <color={hexColor}>{colorName}<color=black> Key";
             if (SpeechBubbleManager.Instance != null)
             {

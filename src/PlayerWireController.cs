@@ -262,8 +262,6 @@ public class PlayerWireController : MonoBehaviour
             GameObject targetGameObject = hookedTargetTransform.gameObject;
             if (collidedObject == targetGameObject)
             {
-                Enemy enemyScr = collidedObject.GetComponent<Enemy>();
-                Kani_teki kani = collidedObject.GetComponent<Kani_teki>();
                 player.combat.HookAttack(collidedObject);
                 StopPull();
             }
