@@ -3,19 +3,19 @@ using UnityEngine;
 
 public class AttackHitBoxMon : MonoBehaviour
 {
-    private List<Collider2D> collidersHit; // <-- 储存击中的碰撞体
-    private bool hasTriggeredEffectsThisSwing = false; // <-- 是否已触发效果
+    private List<Collider2D> collidersHit; // 储存击中的碰撞体
+    private bool hasTriggeredEffectsThisSwing = false; // 是否已触发效果
 
     void Awake()
     {
-        collidersHit = new List<Collider2D>(); // <-- 初始化新列表
+        collidersHit = new List<Collider2D>(); // 初始化新列表
     }
 
     private void OnEnable()
     {
         // 当这个脚本被激活时（也就是武器轨迹显示出来时），清空记录，准备迎接新的攻击
-        collidersHit.Clear(); // <-- 清空新列表
-        hasTriggeredEffectsThisSwing = false; // <-- 重置标记
+        collidersHit.Clear(); // 清空新列表
+        hasTriggeredEffectsThisSwing = false; // 重置标记
     }
 
     private void OnTriggerEnter2D(Collider2D other)
@@ -58,7 +58,7 @@ public class AttackHitBoxMon : MonoBehaviour
                 continue;
             }
 
-            // ★★★ 在这里应用传入的伤害值！ ★★★
+            // 在这里应用传入的伤害值
             hitCollider.GetComponent<Player>()?.stats.TakeDamage(damageAmount);
         }
 

@@ -33,7 +33,7 @@ public class EnemyChaseState : EnemyState
         base.FixedUpdate();
         Vector2 dir = (enemy.playerTransform.position - enemy.transform.position).normalized;
 
-        // 核心修改：判断是否为 Boss (ModeID == 999)
+        // 判断是否为 Boss (ModeID == 999)
         if (enemy.enemyData.ModeID == 999)
         {
             // Boss 模式：使用 (x * 速度, y * 速度) 设置速度向量，实现上下追踪

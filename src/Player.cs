@@ -115,7 +115,7 @@ public class Player : MonoBehaviour
 
 
     public bool isFacingRight { get; set; } = true;
-    #region Moveす
+    #region Move
     private bool isCrawl = false;
     private float _jumpForce;
     #endregion
